@@ -13,7 +13,7 @@ public class AutoLoadPreviousCode : MonoBehaviour
 
         // Reads the code saved on quit; when nothing is stored, the else branch logs and leaves
         // the fields untouched.
-        string previousCode = UserPreferences.GetValue("previousCode", null).ToString();
+        string previousCode = UserPreferences.GetValue("previousCode", null)?.ToString();
 
         if (!string.IsNullOrEmpty(previousCode))
         {

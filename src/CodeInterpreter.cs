@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using TMPro;
 using System;
 using static Utilities.Constants;
-using static Utilities.ExpressionSolver;
 
 /// <summary>
 /// Represents the compiler of the application.

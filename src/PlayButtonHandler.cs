@@ -7,9 +7,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Typewriter;
 using UnityEngine.EventSystems;
-using TMPro.Examples;
 using System.Linq;
 
 using Utilities;

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System;
-using Random = UnityEngine.Random;
 using UnityEngine;
 using TMPro;
 using System.Text.RegularExpressions;
 using System.Linq;
-using MyNamespace;
 using Utilities;
 
 namespace Utilities {

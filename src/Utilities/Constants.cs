@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.IO;
-using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using any = System.Object;
 using TMPro;

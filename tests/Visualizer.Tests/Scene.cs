@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test gets the main scene built by the player, with its own data folder (so its own
+/// user_preferences.json and Player.log), and drives it with the player's commands.
+/// </summary>
+public abstract class Scene : IDisposable
+{
+    protected readonly string folder = Path.Combine(Path.GetTempPath(), "visualizer-tests", Guid.NewGuid().ToString("N"));
+    protected readonly StringWriter output = new StringWriter();
+
+    protected Scene()
+    {
+        Directory.CreateDirectory(folder);
+        Application.dataPath = Path.Combine(folder, "Visualizer_Data");
+    }
+
+    protected void Start()
+    {
+        MainScene.Build();
+        PlayerLoop.Frame();
+    }
+
+    protected void Do(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Player.Execute(line, output);
+        }
+    }
+
+    /// <summary>
+    /// Answers the file dialogs that the next commands open.
+    /// </summary>
+    protected static void Answer(params string[] paths) => Console.SetIn(new StringReader(string.Join("\n", paths) + "\n"));
+
+    protected static string Text(string name) => Player.Find(name).GetComponent<TMP_InputField>().text;
+
+    protected static bool Shown(string name) => Player.Find(name) != null;
+
+    public void Dispose()
+    {
+        Assert.Empty(PlayerLoop.exceptions);
+    }
+}
