@@ -1410,12 +1410,12 @@ public class PlayButtonHandler : MonoBehaviour, IButtonHandler
     }
 
     /// <summary>
-    /// Stop is polled every frame. It kills every coroutine on this object, including go-to-line,
-    /// and resets the shared playback state.
+    /// Stop is polled every frame. Once per stop (isPlayFinished marks it done) it kills every
+    /// coroutine on this object, including go-to-line, and resets the shared playback state.
     /// </summary>
     void Update()
     {
-        if (Methods.isStopButtonActive)
+        if (Methods.isStopButtonActive && !Methods.isPlayFinished)
         {
             StopAllCoroutines();
             isMainCoroutingRunning = false;

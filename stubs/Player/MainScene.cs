@@ -135,6 +135,9 @@ public static class MainScene
         GameObject canvas = Obj("Canvas", null);
         Add<ResetCursorOnEnter>(Obj("Background", canvas));
 
+        // Controls first: PlayButtonHandler's reset after a stop runs before the highlight managers.
+        GameObject controls = Obj("Controls", canvas, y: 480);
+
         // Code area: the code, its line numbers and the highlight layers drawn over them.
         GameObject codes = Obj("Codes Area", canvas, x: -700);
         GameObject scrollbar = Obj("Scrollbar", codes, x: 150);
@@ -172,7 +175,6 @@ public static class MainScene
         Add<NotificationSizeUpdater>(notificationButton);
 
         // Play, pause, stop, stepping and go to line.
-        GameObject controls = Obj("Controls", canvas, y: 480);
         GameObject play = Button<PlayButtonHandler>("Play Button", controls, "Play Button");
         Add<PlayButtonMover>(play, m => m.playButtonPosition2 = new Vector3(0, -3, 0));
         GameObject pause = Button<PauseButtonHandler>("Pause Button", controls, "Pause Button", x: 60);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -41,6 +42,11 @@ public abstract class Scene : IDisposable
     protected static void Answer(params string[] paths) => Console.SetIn(new StringReader(string.Join("\n", paths) + "\n"));
 
     protected static string Text(string name) => Player.Find(name).GetComponent<TMP_InputField>().text;
+
+    /// <summary>
+    /// The text without its rich-text tags, as it reads on screen.
+    /// </summary>
+    protected static string Plain(string name) => Regex.Replace(Text(name), "<[^>]+>", "");
 
     protected static bool Shown(string name) => Player.Find(name) != null;
 
