@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
@@ -49,6 +50,15 @@ public abstract class Scene : IDisposable
     protected static string Plain(string name) => Regex.Replace(Text(name), "<[^>]+>", "");
 
     protected static bool Shown(string name) => Player.Find(name) != null;
+
+    protected static Utilities.Methods Methods => GameObject.Find("GUI").GetComponent<Utilities.Methods>();
+
+    /// <summary>
+    /// The names of the nodes under a level parent, found by its tag.
+    /// </summary>
+    protected static string[] Nodes(string tag) => GameObject.FindWithTag(tag).transform.Cast<Transform>().Select(t => t.name).ToArray();
+
+    protected static T Node<T>(string tag, string name) => GameObject.FindWithTag(tag).transform.Find(name).GetComponent<T>();
 
     public void Dispose()
     {
