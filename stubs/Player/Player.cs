@@ -81,11 +81,11 @@ public static class Player
     /// </summary>
     public static bool Execute(string line, TextWriter output)
     {
-        string[] words = line.Trim().Split(' ', 2);
+        string[] words = line.TrimStart().Split(' ', 2);
         string command = words[0], argument = words.Length > 1 ? words[1] : "";
-        int colon = argument.IndexOf(": ", StringComparison.Ordinal);
-        string name = colon < 0 ? argument : argument.Substring(0, colon);
-        string text = colon < 0 ? "" : argument.Substring(colon + 2).Replace("\\n", "\n");
+        int colon = argument.EndsWith(":") ? argument.Length - 1 : argument.IndexOf(": ", StringComparison.Ordinal);
+        string name = colon < 0 ? argument.TrimEnd() : argument.Substring(0, colon);
+        string text = colon < 0 ? "" : argument.Substring(Math.Min(colon + 2, argument.Length)).Replace("\\n", "\n");
         GameObject target = null;
         if (command is "click" or "hover" or "leave" or "type" or "caret" or "select" or "deselect")
         {
