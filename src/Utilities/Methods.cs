@@ -991,7 +991,7 @@ namespace Utilities{
         }
 
         /// <summary>
-        /// Only one .cpf file can be chosen. A null result gives "".
+        /// Only one .cpf file can be chosen. A null or empty (cancelled) result gives "".
         /// </summary>
         public string OpenFileDialogHelper() {
             var paths = StandaloneFileBrowser.OpenFilePanel(
@@ -1004,7 +1004,7 @@ namespace Utilities{
                 false
             );
 
-            if (paths == null) return "";
+            if (paths == null || paths.Length == 0) return "";
 
             // Return the selected file path
             return paths[0];
