@@ -15,7 +15,6 @@ using Xunit;
 public abstract class Scene : IDisposable
 {
     protected readonly string folder = Path.Combine(Path.GetTempPath(), "visualizer-tests", Guid.NewGuid().ToString("N"));
-    protected readonly StringWriter output = new StringWriter();
 
     protected Scene()
     {
@@ -33,7 +32,9 @@ public abstract class Scene : IDisposable
     {
         foreach (string line in lines)
         {
-            Player.Execute(line, output);
+            var said = new StringWriter();
+            Player.Execute(line, said);
+            Assert.DoesNotMatch("^(no active object|unknown command)", said.ToString());
         }
     }
 
