@@ -63,6 +63,7 @@ public abstract class Scene : IDisposable
 
     public void Dispose()
     {
+        Directory.Delete(folder, true);
         Assert.Empty(PlayerLoop.exceptions);
     }
 }
