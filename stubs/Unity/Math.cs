@@ -36,7 +36,6 @@ namespace UnityEngine
         public Vector3(float x, float y) : this(x, y, 0) { }
 
         public static Vector3 zero => new Vector3(0, 0, 0);
-        public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
@@ -47,7 +46,7 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
+        public static bool operator ==(Vector3 a, Vector3 b) => (Vector2)(a - b) == Vector2.zero && MathF.Abs(a.z - b.z) < 1e-5f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         public override bool Equals(object other) => other is Vector3 v && this == v;
@@ -115,7 +114,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Clamp01(float value) => value < 0 ? 0 : value > 1 ? 1 : value;
-        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int RoundToInt(float f) => (int)MathF.Round(f, MidpointRounding.ToEven);
 

@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 
-    public enum KeyCode { None, Return, KeypadEnter, Escape }
+    public enum KeyCode { Return, KeypadEnter }
 
     /// <summary>
     /// A simulated clock at 60 frames a second, so play does not depend on the machine.

@@ -20,6 +20,7 @@ public class PlayTests : Scene
 
         Assert.Equal(2, Methods.GetCurrentLinearlyHighlightedLineNumber());
         Assert.True(Shown("Codes Area Whitener"));
+        Assert.False(Shown("Pause Button/Unselectable Layer") || Shown("Stop Button/Unselectable Layer"));
         Do("type Code InputField: x = 1;");
         Assert.Equal("int a = 5;\nint *p = &a;\n*p = 7;\n", Text("Code InputField"));
 
