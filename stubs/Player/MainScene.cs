@@ -75,11 +75,9 @@ public static class MainScene
         return g;
     }
 
-    private static GenericPageCloseButtonHandler CloseButton(GameObject window, GameObject parent, Action<GenericPageCloseButtonHandler> init = null)
+    private static void CloseButton(GameObject window, GameObject parent, Action<GenericPageCloseButtonHandler> init = null)
     {
-        GameObject g = Button<GenericPageCloseButtonHandler>("Generic Page Close Button", parent, fader: true, init: h => h.windowPageObject = window);
-        init?.Invoke(g.GetComponent<GenericPageCloseButtonHandler>());
-        return g.GetComponent<GenericPageCloseButtonHandler>();
+        Button<GenericPageCloseButtonHandler>("Generic Page Close Button", parent, fader: true, init: h => { h.windowPageObject = window; init?.Invoke(h); });
     }
 
     private static GameObject Dialog(string name, GameObject parent, string text)
@@ -312,9 +310,8 @@ public static class MainScene
             b.GetComponent<SlideButtonHandler>().unselectableColorObject = Obj("Unselectable Layer", b);
         }
         CloseButton(guide, guide);
-        guideButton.GetComponent<GenericPageOpenButtonHandler>().targetWindowObject = guide;
-        guideButton.GetComponent<GenericPageOpenButtonHandler>().shouldGoToDirectionsPage = true;
-        guideButton.GetComponent<GenericPageOpenButtonHandler>().directionsPageNumber = 1;
+        GenericPageOpenButtonHandler guideOpener = guideButton.GetComponent<GenericPageOpenButtonHandler>();
+        (guideOpener.targetWindowObject, guideOpener.shouldGoToDirectionsPage, guideOpener.directionsPageNumber) = (guide, true, 1);
         termsButton.GetComponent<GenericPageOpenButtonHandler>().targetWindowObject = terms;
 
         // The links under the notification: the project's README, the sample codes and the guide.

@@ -135,10 +135,9 @@ public static class Player
                 target.GetComponent<TMP_InputField>().caretPosition = int.Parse(text);
                 break;
             case "select":
-                target.GetComponent<TMP_InputField>().onSelect.Invoke(target.GetComponent<TMP_InputField>().text);
-                break;
             case "deselect":
-                target.GetComponent<TMP_InputField>().onDeselect.Invoke(target.GetComponent<TMP_InputField>().text);
+                TMP_InputField focused = target.GetComponent<TMP_InputField>();
+                (command == "select" ? focused.onSelect : focused.onDeselect).Invoke(focused.text);
                 break;
             case "key":
                 Input.Press(Enum.Parse<KeyCode>(argument));

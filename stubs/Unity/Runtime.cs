@@ -34,17 +34,17 @@ namespace UnityEngine
     /// </summary>
     public static class Debug
     {
-        private static string logPath;
+        private static string logDataPath;
         private static StreamWriter writer;
 
         private static void Write(string level, object message)
         {
-            string path = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(Application.dataPath)), "Player.log");
-            if (path != logPath)
+            // The file is opened again only when the data folder changes, not for every line.
+            if (Application.dataPath != logDataPath)
             {
+                logDataPath = Application.dataPath;
                 writer?.Dispose();
-                writer = new StreamWriter(path, append: true) { AutoFlush = true };
-                logPath = path;
+                writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(logDataPath)), "Player.log"), append: true) { AutoFlush = true };
             }
             writer.WriteLine($"[{Time.frameCount}] {level}{message}");
         }
