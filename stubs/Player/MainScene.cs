@@ -187,6 +187,7 @@ public static class MainScene
             Add<PauseSpecificImageHandler>(stepper, h => h.unselectableColorObject = Obj("Pause Cover", stepper));
         }
         TMP_InputField goToLineField = Field("Go To Line Inputfield", controls, "Go To Line InputField");
+        goToLineField.contentType = TMP_InputField.ContentType.IntegerNumber;
         TMP_InputField errorLine = Field("Error Line InputField", controls, "Error Line InputField");
         Add<GoToLineErrorLineManager>(errorLine.gameObject, m =>
         {

@@ -1,9 +1,11 @@
 // Stand-in for the Unity player's input and screen: typed commands act on the scene as a user's
 // pointer and keyboard would, and `show` prints what a person would see.
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using TMPro;
@@ -63,6 +65,23 @@ public static class Player
             {
                 PlayerLoop.LogException(e, handler as UnityEngine.Object, typeof(T).Name);
             }
+        }
+    }
+
+    /// <summary>
+    /// Hands input to the scripts as the engine's event system does: an exception a script throws
+    /// is logged with the script and its method, and the program goes on.
+    /// </summary>
+    private static void Hand(Action input)
+    {
+        try
+        {
+            input();
+        }
+        catch (Exception e) when (new StackTrace(e).GetFrames().Select(f => f.GetMethod()).FirstOrDefault(m => typeof(MonoBehaviour).IsAssignableFrom(m?.DeclaringType)) is MethodBase method)
+        {
+            Component script = PlayerLoop.ActiveObjects().SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(c => c.GetType() == method.DeclaringType);
+            PlayerLoop.LogException(e, script, method.Name);
         }
     }
 
@@ -126,18 +145,26 @@ public static class Player
                 TMP_InputField field = target.GetComponent<TMP_InputField>();
                 if (field != null && field.interactable && !field.readOnly)
                 {
-                    field.text = text;
-                    field.caretPosition = text.Length;
+                    if (field.contentType == TMP_InputField.ContentType.IntegerNumber)
+                    {
+                        // An integer field takes digits and a leading '-' only.
+                        text = text.Aggregate("", (kept, c) => c is >= '0' and <= '9' || c == '-' && kept == "" ? kept + c : kept);
+                    }
+                    Hand(() =>
+                    {
+                        field.text = text;
+                        field.caretPosition = text.Length;
+                    });
                 }
                 PlayerLoop.Frame();
                 break;
             case "caret":
-                target.GetComponent<TMP_InputField>().caretPosition = int.Parse(text);
+                Hand(() => target.GetComponent<TMP_InputField>().caretPosition = int.Parse(text));
                 break;
             case "select":
             case "deselect":
                 TMP_InputField focused = target.GetComponent<TMP_InputField>();
-                (command == "select" ? focused.onSelect : focused.onDeselect).Invoke(focused.text);
+                Hand(() => (command == "select" ? focused.onSelect : focused.onDeselect).Invoke(focused.text));
                 break;
             case "key":
                 Input.Press(Enum.Parse<KeyCode>(argument));

@@ -1,6 +1,7 @@
 // Stand-in for the standalone file browser plug-in: the native dialogs are replaced by a prompt on
 // the console (ConsoleFileBrowser), written from the callers in src/.
 using System;
+using System.IO;
 using System.Linq;
 
 namespace SFB
@@ -42,8 +43,8 @@ namespace SFB
     }
 
     /// <summary>
-    /// Prints the dialog's title and filters, then reads the chosen path from the next input line;
-    /// an empty line cancels (an empty array, or "" for a save).
+    /// Prints the dialog's title and filters, then reads the chosen path from the next input line,
+    /// relative to the current folder; an empty line cancels (an empty array, or "" for a save).
     /// </summary>
     public class ConsoleFileBrowser : IStandaloneFileBrowser
     {
@@ -51,7 +52,9 @@ namespace SFB
         {
             string filters = extensions == null ? "any file" : string.Join("; ", extensions.Select(f => $"{f.Name} (*.{string.Join(", *.", f.Extensions)})"));
             Console.WriteLine($"[{kind} dialog] {title} - {filters} - path (empty cancels):");
-            return Console.In.ReadLine()?.Trim() ?? "";
+            string path = Console.In.ReadLine()?.Trim() ?? "";
+            // A native dialog always answers with a full path.
+            return path == "" ? "" : Path.GetFullPath(path);
         }
 
         public string[] OpenFilePanel(string title, string directory, ExtensionFilter[] extensions, bool multiselect)

@@ -144,6 +144,8 @@ namespace TMPro
 
         public class SelectionEvent : UnityEvent<string> { }
 
+        public enum ContentType { Standard, IntegerNumber }
+
         private string current = "";
         private int caret;
 
@@ -152,6 +154,7 @@ namespace TMPro
         public SelectionEvent onDeselect = new SelectionEvent();
         public bool interactable = true;
         public bool readOnly;
+        public ContentType contentType;
         public TMP_Text textComponent;
         public RectTransform textViewport;
 
