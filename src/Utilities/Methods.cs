@@ -1960,7 +1960,7 @@ namespace Utilities{
                 case "Load Custom File Button":
                     isLCFAButtonctive = true;
                     break;
-                case "Go To Line":
+                case "Go To Line Button":
                     isGTLAButtonActive = true;
                     break;
                 case "Load Preset File Button":

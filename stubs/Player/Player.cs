@@ -238,6 +238,9 @@ public static class Player
                 case Text t:
                     s.Append($" text={Quote(t.text)}");
                     break;
+                case Scrollbar b:
+                    s.Append($" value={b.value.ToString(CultureInfo.InvariantCulture)}");
+                    break;
                 case RawImage r when r.texture is Texture2D texture:
                     s.Append($" texture={texture.width}x{texture.height}");
                     break;

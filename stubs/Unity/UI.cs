@@ -99,7 +99,15 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Behaviour
     {
-        public float value;
+        private float current;
+
+        // Kept within 0..1, as the engine does.
+        public float value
+        {
+            get => current;
+            set => current = Mathf.Clamp01(value);
+        }
+
         public float size = 1f;
     }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +13,8 @@ public class SteppingTests : Scene
     }
 
     private static int Line => Methods.GetCurrentLinearlyHighlightedLineNumber();
+
+    private static float Scroll => Player.Find("Scrollbar").GetComponent<UnityEngine.UI.Scrollbar>().value;
 
     private static string A => Node<Properties>("LayerLevel0", "a").value;
 
@@ -73,6 +76,12 @@ public class SteppingTests : Scene
         Do("type Go To Line InputField:", "click Go To Line Button");
         Assert.Equal("", Text("Error Line InputField"));
         Assert.Equal(1, Line);
+
+        // A code longer than the 15 lines in view scrolls to the line and back.
+        Do("type Code InputField: " + string.Concat(Enumerable.Repeat(@"int a;\n", 20)), "type Go To Line InputField: 18", "click Go To Line Button", "wait 0.1");
+        Assert.True(Scroll > 0);
+        Do("type Go To Line InputField: 3", "click Go To Line Button", "wait 0.1");
+        Assert.Equal(0, Scroll);
     }
 
     [Fact]
