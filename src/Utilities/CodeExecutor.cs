@@ -684,11 +684,11 @@ namespace Utilities {
                 // try and catch any digits that go beyond int.MaxValue.
                 try {
                     // Parsing normalises the text, e.g. "007" is stored as "7". If int.Parse
-                    // throws FormatException, the original text is kept instead.
+                    // throws FormatException or OverflowException, the original text is kept instead.
                     int num = int.Parse(value);
                     this.symbolicTable.Add(variable, num.ToString());
                 }
-                catch (FormatException) {
+                catch (Exception e) when (e is FormatException || e is OverflowException) {
                     this.symbolicTable.Add(variable, value);
                 }
                 
@@ -746,7 +746,7 @@ namespace Utilities {
                     // Leading zeros are normalised the same way as in AddVariable.
                     int num = int.Parse(value);
                     this.symbolicTable[variable] = num.ToString();
-                } catch (FormatException) {
+                } catch (Exception e) when (e is FormatException || e is OverflowException) {
                     this.symbolicTable[variable] = value;
                 }
                 return (true, 0);

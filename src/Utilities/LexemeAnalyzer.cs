@@ -48,7 +48,7 @@ namespace Utilities
         bool CheckIfParseableDeclaration(string str)
         {
             // Declaration "int [*...] name;" with a name that starts with underscores or a letter.
-            if (Regex.IsMatch(str, @"^\s*(int)\s*[*]*\s*[_]*[A-Za-z]{1}\w*\s*[;]{1}\s*$"))
+            if (Regex.IsMatch(str, @"^\s*(int)\b\s*[*]*\s*[_]*[A-Za-z]{1}\w*\s*[;]{1}\s*$"))
             {
                 return true;
             }
@@ -160,7 +160,7 @@ namespace Utilities
                 {
                     // "int" must be followed by whitespace or '*' to count as a declaration, so
                     // "integer = 5;" counts as a plain assignment.
-                    ret_list.Add(new string[]{ Constants.LexicallyValid, string_line, Regex.IsMatch(tempSplittedString[0], @"^\s*int([*]*\s+|\s+[*]*|\s+[*]*\s+).*") ? Constants.DeclaredAssignmentCase : Constants.AssignmentCase });
+                    ret_list.Add(new string[]{ Constants.LexicallyValid, string_line, Regex.IsMatch(tempSplittedString[0], @"^\s*int([*]+\s*|\s+[*]*|\s+[*]*\s+).*") ? Constants.DeclaredAssignmentCase : Constants.AssignmentCase });
                 }
                 else
                 {

@@ -2201,7 +2201,7 @@ namespace Utilities{
         {
             int counter = 0;
 
-            while (counter > 10)
+            while (counter < 10)
             {
                 ResetNodes();
                 counter++;

@@ -271,7 +271,7 @@ namespace Utilities
             // Check whether the variable already exists on any of the levels.
             for (i = 0; i < 4; i++)
             {
-                if (levels[i].Contains(variable))
+                if (levels[i].Contains(CleanExpressionString(variable)))
                 {
                     return (false, Constants.VariableAlreadyExistent);
                 }
@@ -282,6 +282,11 @@ namespace Utilities
             (int, string) pointerLevelAndVariableName = AcquirePointerLevelAndVariableNameUsingName(variable);
             j = pointerLevelAndVariableName.Item1;
             variableName = pointerLevelAndVariableName.Item2;
+
+            if (j > 3)
+            {
+                return (false, Constants.InvalidLevelAccess_LHS);
+            }
 
             UpdateLHSReference(variableName, j);
             
@@ -368,6 +373,10 @@ namespace Utilities
                     {
                         return (false, Constants.CannotAssignNullToIntVariable);
                     }
+                    if (j > 3)
+                    {
+                        return (false, Constants.InvalidLevelAccess_LHS);
+                    }
                     Log($"Attempting: levels[{j}].AddVariable({cleanVariable}, {value});");
                     return levels[j].AddVariable(cleanVariable, value);
                 }
@@ -380,6 +389,10 @@ namespace Utilities
                     // Uses the raw RHS text, not the resolved value, so "&a" counts as level of a
                     // plus one and "*p" as level of p minus one.
                     int resultingLevel = GetExpressionResultingLevel(actualValue);
+                    if (j > 3)
+                    {
+                        return (false, Constants.InvalidLevelAccess_LHS);
+                    }
                     if (GetAsteriskCount(variable) == resultingLevel)
                     {
                         return levels[j].AddVariable(variableName, value);
@@ -542,6 +555,10 @@ namespace Utilities
                     if (j == 0)
                     {
                         return (false, Constants.CannotAssignNullToIntVariable);
+                    }
+                    if (j < 0 || j > 3)
+                    {
+                        return (false, Constants.TriedAccessingNullRHSValue);
                     }
                     return levels[j].SetVariable(transmutatedValue1, "null");
                 }
@@ -766,7 +783,8 @@ namespace Utilities
                 {
                     if (variable == "null")
                     {
-                        return step == extent - 1 ? $"null" : Constants.InaccessibleAddressCode; // This prevents the string from being cleaned afterwards.
+                        // The target itself would be behind null, so it cannot be reached.
+                        return Constants.InaccessibleAddressCode;
                     }
                     else
                     {

@@ -147,7 +147,7 @@ namespace Utilities
             tempSplittedString = ActualLine.Split("="); // If there is no declaration, then it happens to be an assignment statement or an invalid line/character.
             if (CheckIfSyntacticallyParseableStatementLHS(tempSplittedString[0]) && CheckIfSyntacticallyParseableStatementRHS(tempSplittedString[1]))
             {
-                return Regex.IsMatch(tempSplittedString[0], @"^\s*int([*]*\s+|\s+[*]*|\s+[*]*\s+).*") ? Constants.DeclaredAssignmentCase : Constants.AssignmentCase;
+                return Regex.IsMatch(tempSplittedString[0], @"^\s*int([*]+\s*|\s+[*]*|\s+[*]*\s+).*") ? Constants.DeclaredAssignmentCase : Constants.AssignmentCase;
             }
             else
             {

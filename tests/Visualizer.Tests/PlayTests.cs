@@ -62,7 +62,7 @@ public class PlayTests : Scene
         Do(@"type Code InputField: int *p;\n*p = 5;", "click Play Button", "wait 40");
 
         Assert.Equal("WARNING: Error detected at line 2.", Plain("Play Error Dialog/Text/Text (Main)"));
-        Assert.Equal("ERROR [line 2]:\nPointers can only be assigned to addresses.", Plain("Notification InputField"));
+        Assert.Equal("ERROR [line 2]:\nLHS '*p' results to inaccessible value.", Plain("Notification InputField"));
 
         Do("click Stop Button", @"type Code InputField: int *p;\nint *r;\np = &r;", "click Play Button", "wait 60");
 

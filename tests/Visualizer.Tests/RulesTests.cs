@@ -30,6 +30,7 @@ public class RulesTests
     [InlineData("int &a;", "t", "DECL", "I_&V?")]
     [InlineData("int *(&a);", "t", "DECL", "I_DV?")]
     [InlineData("int = 5;", "t", "BOTH", "ERR")]
+    [InlineData("int*p = &a;", "t", "BOTH", "BOTH")]
     public void LinesAreLabelledByLexerAndSyntaxAnalyzer(string line, string lexicallyValid, string lexerCase, string syntaxResult)
     {
         string[] lexeme = new LexemeAnalyzer().PerformLexicalAnalysis(line).Single();
@@ -62,7 +63,7 @@ public class RulesTests
     }
 
     [Theory]
-    [InlineData(new[] { "int *p;", "*p = 5;" }, "Pointers can only be assigned to addresses.")]
+    [InlineData(new[] { "int *p;", "p = 5;" }, "Pointers can only be assigned to addresses.")]
     [InlineData(new[] { "int a;", "int a;" }, "variable already exists.")]
     [InlineData(new[] { "int a = 5;", "int **q = &a;" }, "'q' (lv.2) can only access lv. 2-1 = 1, but accessed lv. 0.")]
     [InlineData(new[] { "int a;", "x = 5;" }, "variable 'x' not found.")]
@@ -85,6 +86,17 @@ public class RulesTests
         Assert.Equal(Constants.MaxVariableCountReachedError, executor.errorCode);
         Assert.True(executor.stateList[^1].levels[0].hasVariableOverflow);
         Assert.Equal(6, executor.stateList[^1].levels[0].count);
+    }
+
+    [Fact]
+    public void NumbersBeyondIntAndAFourthPointerLevelDoNotThrow()
+    {
+        CodeExecutor executor = Run("int a = 2147483648;", "a = 9999999999;", "int ****p;");
+
+        Assert.Equal("2147483648", executor.stateList[0].GetVariableValue("a"));
+        Assert.Equal("9999999999", executor.stateList[1].GetVariableValue("a"));
+        Assert.False(executor.success);
+        Assert.Equal(Constants.InvalidLevelAccess_LHS, executor.errorCode);
     }
 
     [Fact]
