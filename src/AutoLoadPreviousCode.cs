@@ -23,9 +23,9 @@ public class AutoLoadPreviousCode : MonoBehaviour
 
             string lineNumberText = "";
 
-            // Loop bound is newline count plus two, giving one number per line plus one for the
-            // added trailing newline. Example: "a\nb" has one newline, so it writes 1 to 3.
-            for (int i = 1; i < previousCode.Count(c => c == '\n') + 1 + 1; i++)
+            // Loop bound is newline count plus two, inclusive, giving one number per line plus one
+            // for the added trailing newline. Example: "a\nb" has one newline, so it writes 1 to 3.
+            for (int i = 1; i <= previousCode.Count(c => c == '\n') + 1 + 1; i++)
             {
                 lineNumberText += $"{i}\n";
             }

@@ -17,7 +17,8 @@ public class ClickableNotificationAreaTextHandler : MonoBehaviour
 	private static string HTMLHREFColor = Utilities.Constants.HTMLHREFColor + ">";
 	/// <summary>
 	/// Matches when any part of the text contains "Check this git", with whitespace between the
-	/// words; without RegexOptions.Multiline, ^ and $ anchor to the whole string.
+	/// words; with RegexOptions.Singleline the dot also crosses line breaks, and without
+	/// RegexOptions.Multiline, ^ and $ anchor to the whole string.
 	/// </summary>
 	private static readonly string pattern = @"^.*Check\sthis\sgit.*$";
 	private TMPro.TMP_InputField notificationInputField;
@@ -55,6 +56,6 @@ public class ClickableNotificationAreaTextHandler : MonoBehaviour
 	/// </summary>
 	public bool IsNotificationAreaTextInPattern(string input)
 	{
-		return Regex.IsMatch(input, pattern);
+		return Regex.IsMatch(input, pattern, RegexOptions.Singleline);
 	}
 }

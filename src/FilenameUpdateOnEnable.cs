@@ -25,9 +25,8 @@ public class FilenameUpdateOnEnable : MonoBehaviour
     #region Utilities
 
     /// <summary>
-    /// Names shorter than 24 characters are returned unchanged. Longer names become the first 12
-    /// characters, "...", and the last 10, which is 25 characters in total. Even a name of exactly
-    /// 24 characters is shortened this way.
+    /// Names of up to 24 characters are returned unchanged. Longer names become the first 12
+    /// characters, "...", and the last 10, which is 25 characters in total.
     /// </summary>
     private string CompressLongStringInMiddle(string input)
     {
@@ -36,7 +35,7 @@ public class FilenameUpdateOnEnable : MonoBehaviour
             return "";
         }
 
-        if (input.Length < maxLength)
+        if (input.Length <= maxLength)
         {
             return input;
         }

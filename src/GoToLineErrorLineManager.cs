@@ -91,10 +91,9 @@ public class GoToLineErrorLineManager: MonoBehaviour
     }
 
     private void CheckForStateCountOverflow() {
-        // An empty field counts as line 0.
-        var goToLine = goToLineInputField.text == "" ? 0 : Int32.Parse(goToLineInputField.text);
-            
         if (!hasError) {
+            // An empty field counts as line 0.
+            var goToLine = goToLineInputField.text == "" ? 0 : Int32.Parse(goToLineInputField.text);
             if (goToLine > Methods.currentStateCount) {
                 errorLineInputField.text = "<color=#ff0000>ERROR: Cannot go to line " + goToLineInputField.text + "!</color>";
                 hasError = true;
@@ -118,11 +117,9 @@ public class GoToLineErrorLineManager: MonoBehaviour
                 errorLineInputField.text = $"WARNING: Exceeds line {(Methods.isPlayButtonActive ? Methods.currentStateCount : Methods.GetCurrentLineCount())}! (max)";
                 UpdateDialogType(WARNING_TYPE);
             }
-            else if (currentGoToLineNumber > Methods.currentStateCount && Methods.currentStateCount > 0) {
-                if (Methods.isPlayButtonActive) {
-                    errorLineInputField.text = $"WARNING: Exceeds line {Methods.currentStateCount}! (max)";
-                    UpdateDialogType(WARNING_TYPE);
-                }
+            else if (currentGoToLineNumber > Methods.currentStateCount && Methods.currentStateCount > 0 && Methods.isPlayButtonActive) {
+                errorLineInputField.text = $"WARNING: Exceeds line {Methods.currentStateCount}! (max)";
+                UpdateDialogType(WARNING_TYPE);
             }
             else if (currentGoToLineNumber < 0) {
                 errorLineInputField.text = $"WARNING: Line {goToLineInputField.text} does not exist!";

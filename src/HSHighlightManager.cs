@@ -28,7 +28,8 @@ public class HSHighlightManager : MonoBehaviour
 
     (int, int) ReturnNonSpaceStringIndices(string str)
     {
-        int lhsIndex = -1, rhsIndex = -1, counter = 0;
+        // A side with no non-space character gives an empty span at its end.
+        int lhsIndex = str.Length, rhsIndex = str.Length - 1, counter = 0;
 
         foreach (char c in str)
         {
@@ -128,7 +129,7 @@ public class HSHighlightManager : MonoBehaviour
             }
             else
             {
-                ret_val += new string(' ', args[1].Length - 1);
+                ret_val += new string(' ', args[1].Length - 1 < 0 ? 0 : args[1].Length - 1);
             }
         }
 

@@ -15,9 +15,9 @@ public class LevelLayerHighlightUpdater : MonoBehaviour
     private static Color invisibleColor;
     /// <summary>
     /// These colors are static, so every instance shares them and each Start rewrites them;
-    /// previousColor is also shared, so one instance's change is seen by all.
+    /// previousColor is kept per instance, since each watches its own title bar.
     /// </summary>
-    private static Color previousColor;
+    private Color previousColor;
     private static Color erroneousColorTitleBar;
     private static Color erroneousColorContentBar;
     private static Color correctColorTitleBar;

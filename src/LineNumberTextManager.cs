@@ -23,8 +23,8 @@ public class LineNumberTextManager : MonoBehaviour
     }
     
     /// <summary>
-    /// Rebuilds the number column from the newline count. Indices with three or more digits, from
-    /// 100 on, show "XX".
+    /// Rebuilds the number column from the newline count. Line numbers with three or more digits,
+    /// from 100 on, show "XX".
     /// </summary>
     public void FixLineNumbers()
     {
@@ -34,7 +34,7 @@ public class LineNumberTextManager : MonoBehaviour
 
         for (int i = 0; i < actualLineCount; i++)
         {
-            if (string.Format("{0}", i).Length < 3)
+            if (string.Format("{0}", i + 1).Length < 3)
             {
                 lineNumberInputField.text += $"{i + 1}\n";
             }

@@ -223,7 +223,6 @@ public class PlayButtonHandler : MonoBehaviour, IButtonHandler
                     Methods.RemoveNodeWithName(variableName);
                     previousVariablesList = analysis.Item4.CodeExecutor.stateList[i].GetVariablesList();
                     previousVariablesCount = analysis.Item4.CodeExecutor.stateList[i].GetVariablesList().Count;
-                    break;
                 }
             }
             
@@ -531,7 +530,6 @@ public class PlayButtonHandler : MonoBehaviour, IButtonHandler
 
                         previousVariablesList = analysis.Item4.CodeExecutor.stateList[i].GetVariablesList();
                         previousVariablesCount = analysis.Item4.CodeExecutor.stateList[i].GetVariablesList().Count;
-                        break;
                     }
                 }
             }

@@ -111,6 +111,7 @@ public class SlideButtonHandler : MonoBehaviour, IButtonHandler
     private void OnDisable()
     {
         Methods.currentSlideCounter = 1;
+        Tigershark.SetActive(false);
         slideImageCounterTMPInputField.text = $"{Methods.currentSlideCounter}/{maxSlides}";
         slideImageComponent.sprite = Resources.Load<Sprite>($"Guide Slides/slide_{Methods.currentSlideCounter}");
 

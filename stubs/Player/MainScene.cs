@@ -143,6 +143,8 @@ public static class MainScene
         Scrollbar bar = Add<Scrollbar>(scrollbar);
         TMP_InputField lineNumbers = Field("Newline InputField", codes, "Newline InputField", "1", withTextComponent: true);
         TMP_InputField code = Field("Code InputField", codes, "Code InputField", withTextComponent: true);
+        code.textViewport.sizeDelta = new Vector2(100, 15 * TMP_Text.LineHeight);
+        code.verticalScrollbar = bar;
         TMP_InputField lineNumbersHighlighted = Field("Newline Highlighted InputField", codes, "Newline Highlighted InputField", "1");
         TMP_InputField codeHighlighted = Field("Code Highlighted InputField", codes, "Code Highlighted InputField");
         Add<LineNumberTextManager>(lineNumbers.gameObject, m => m.lineNumberInputField = lineNumbers);

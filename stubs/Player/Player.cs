@@ -231,6 +231,10 @@ public static class Player
             {
                 case TMP_InputField f:
                     s.Append($" text={Quote(f.text)}");
+                    if (f.textComponent != null && f.textComponent.rectTransform.anchoredPosition.y != 0)
+                    {
+                        s.Append($" scrolled={f.textComponent.rectTransform.anchoredPosition.y.ToString(CultureInfo.InvariantCulture)}");
+                    }
                     break;
                 case TMP_Text t when t.transform.parent?.parent?.GetComponent<TMP_InputField>() == null:
                     s.Append($" text={Quote(t.text)}");

@@ -144,7 +144,8 @@ namespace TMPro
     public class TextMeshProUGUI : TMP_Text { }
 
     /// <summary>
-    /// Setting text fires onValueChanged when it changes and shows it in textComponent.
+    /// Setting text fires onValueChanged when it changes, shows it in textComponent and sizes the
+    /// vertical scrollbar.
     /// </summary>
     public class TMP_InputField : Behaviour
     {
@@ -165,6 +166,7 @@ namespace TMPro
         public ContentType contentType;
         public TMP_Text textComponent;
         public RectTransform textViewport;
+        public Scrollbar verticalScrollbar;
 
         public string text
         {
@@ -180,6 +182,11 @@ namespace TMPro
                 if (textComponent != null)
                 {
                     textComponent.text = value;
+                }
+                if (verticalScrollbar != null)
+                {
+                    // The handle is the share of the text that the viewport shows, as the engine sizes it.
+                    verticalScrollbar.size = Math.Min(1f, textViewport.rect.height / textComponent.preferredHeight);
                 }
                 onValueChanged.Invoke(value);
             }

@@ -82,6 +82,13 @@ public class SteppingTests : Scene
         Assert.True(Scroll > 0);
         Do("type Go To Line InputField: 3", "click Go To Line Button", "wait 0.1");
         Assert.Equal(0, Scroll);
+        Do("type Go To Line InputField: 13", "click Go To Line Button", "wait 0.1");
+        Assert.True(Player.Find("Code InputField").GetComponent<TMPro.TMP_InputField>().textComponent.rectTransform.anchoredPosition.y > 0);
+
+        // After a play that stopped at line 2, a line within the code clears the earlier warning.
+        Do(@"type Code InputField: int *p;\n*p = 5;\nint a;", "click Play Button", "wait 40", "click Stop Button");
+        Do("type Go To Line InputField: 9", "type Go To Line InputField: 3");
+        Assert.Equal("", Text("Error Line InputField"));
     }
 
     [Fact]
@@ -96,6 +103,9 @@ public class SteppingTests : Scene
 
         Assert.Equal("ERROR: Cannot go to line 7!", Plain("Error Line InputField"));
         Assert.Equal(3, Line);
+
+        Do("type Go To Line InputField: -", "click Go To Line Button");
+        Assert.Equal("ERROR: Cannot go to line -!", Plain("Error Line InputField"));
     }
 
     [Fact]

@@ -24,7 +24,7 @@ public class WindowTests : Scene
         Assert.Contains("\"int a = 5;\\nint b;\"", File.ReadAllText(Path.Combine(folder, "user_preferences.json")));
         Assert.Equal("int a = 5;\nint b;\n", Text("Code InputField"));
         Assert.Equal("int a = 5;\nint b;\n", Text("Code Highlighted InputField"));
-        Assert.Equal("1\n2", Text("Newline InputField"));
+        Assert.Equal("1\n2\n3", Text("Newline InputField"));
     }
 
     [Fact]
