@@ -87,7 +87,7 @@ public class GenericPageCloseButtonHandler : MonoBehaviour, IButtonHandler
         {
             // if there exists a saved previous code, then show the "previous code" loading window
 
-            string previousCode = UserPreferences.GetValue("previousCode") == null ? "" : UserPreferences.GetValue("previousCode").ToString();
+            string previousCode = UserPreferences.GetValue("previousCode")?.ToString() ?? "";
             // A missing stored code counts as empty. Pause stays held whenever a next window is
             // requested, even if none is shown.
             if (previousCode.Trim() != "")

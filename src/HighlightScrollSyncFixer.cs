@@ -88,7 +88,7 @@ public class HighlightScrollSyncFixer : MonoBehaviour
             {
                 InputFieldSource.textComponent.rectTransform.anchoredPosition =
                     new Vector2(InputFieldSource.textComponent.rectTransform.anchoredPosition.x,
-                                       InputFieldSource.textComponent.rectTransform.anchoredPosition.y + scrollUpdate > GetMaximumAnchorPositionY() ? GetMaximumAnchorPositionY() : InputFieldSource.textComponent.rectTransform.anchoredPosition.y + scrollUpdate < GetMaximumAnchorPositionY() ? InputFieldSource.textComponent.rectTransform.anchoredPosition.y + scrollUpdate : InputFieldSource.textComponent.rectTransform.anchoredPosition.y);
+                                       InputFieldSource.textComponent.rectTransform.anchoredPosition.y + scrollUpdate > GetMaximumAnchorPositionY() ? GetMaximumAnchorPositionY() : InputFieldSource.textComponent.rectTransform.anchoredPosition.y + scrollUpdate);
             }
             else if (currentLinearlyHighlightedLine + bottomLineVisualHotspot > currentNewlineCount && currentLinearlyHighlightedLine <= currentNewlineCount)
             {
