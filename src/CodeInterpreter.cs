@@ -33,13 +33,12 @@ public class CodeInterpreter : MonoBehaviour
         }
 
         int maxLevelLayer = 0;
-        List<State> temp = CodeExecutor.stateList;
-        State stateList = temp[temp.Count - 1];
+        State lastState = CodeExecutor.stateList[CodeExecutor.stateList.Count - 1];
         // Four scope levels are assumed here and in both report methods, so every state needs at
         // least four entries in levels.
         for (int i = 0; i < 4; i++)
         {
-            if (stateList.levels[i].keys.Count > 0)
+            if (lastState.levels[i].keys.Count > 0)
             {
                 maxLevelLayer = i + 1;
             }

@@ -14,7 +14,6 @@ public class GoToLineEnterKeyEventHandler: MonoBehaviour
     public TMP_InputField GoToLineInputField;
 
     private bool currentlySelected;
-    private bool tempBool;
     private Methods Methods;
     private HighlightScrollSyncFixer HighlightScrollSyncFixer;
 

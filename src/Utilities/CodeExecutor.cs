@@ -68,7 +68,6 @@ namespace Utilities {
             (string, string) values = ("", "");
             bool hasChanged = false;
 
-            State currentIterationState = this.currentIterationState;
             State prevStateIteration = stateList.Count == 0 ? null
                                                      : stateList[^1];
                                                      
@@ -81,10 +80,8 @@ namespace Utilities {
                     // missing from the previous table.
                     if (currentIterationState.levels[i].symbolicTable.Count != prevStateIteration.levels[i].symbolicTable.Count) {
                         foreach (var (key, val) in currentIterationState.levels[i].symbolicTable) {
-                            string itKey = key;
-                            string itVal = val;
-                            if (!prevStateIteration.levels[i].symbolicTable.ContainsKey(itKey)) {
-                                values = (itKey, itVal);
+                            if (!prevStateIteration.levels[i].symbolicTable.ContainsKey(key)) {
+                                values = (key, val);
                                 hasChanged = true;
                                 break;
                             }
@@ -93,10 +90,8 @@ namespace Utilities {
                         // With equal counts the key sets are assumed identical, and each key is
                         // looked up directly in the previous table to compare values.
                         foreach (var (key, val) in currentIterationState.levels[i].symbolicTable) {
-                            string itKey = key;
-                            string itVal = val;
-                            if (prevStateIteration.levels[i].symbolicTable[itKey] != itVal) {
-                                values = (itKey, itVal);
+                            if (prevStateIteration.levels[i].symbolicTable[key] != val) {
+                                values = (key, val);
                                 hasChanged = true;
                                 break;
                             }
@@ -110,9 +105,7 @@ namespace Utilities {
                 for (int i = 0; i < 4; i++) {
                     if (currentIterationState.levels[i].symbolicTable.Count != 0) {
                         foreach (var (key, val) in currentIterationState.levels[i].symbolicTable) {
-                            string itKey = key;
-                            string itVal = val;
-                            values = (itKey, itVal);
+                            values = (key, val);
                             hasChanged = true;
                             break;
                         }

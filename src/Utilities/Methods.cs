@@ -22,8 +22,7 @@ namespace Utilities{
 
         private int temp = 0,
                     tempCharCount = 0,
-                    tempLineCount = 0,
-                    tempIndex = 0;
+                    tempLineCount = 0;
 
         public GameObject playErrorDialog,
                           playWarningDialog;
@@ -1773,8 +1772,7 @@ namespace Utilities{
 
             MonoBehaviour.print("");
 
-            var temp = codeInterpreter.CodeExecutor.success ? "success" : "failure";
-            MonoBehaviour.print(temp);
+            MonoBehaviour.print(codeInterpreter.CodeExecutor.success ? "success" : "failure");
             if (!codeInterpreter.CodeExecutor.success)
                 MonoBehaviour.print("error code '" + codeInterpreter.CodeExecutor.notification + "'");
 
@@ -1837,8 +1835,7 @@ namespace Utilities{
 
             MonoBehaviour.print("\n");
 
-            var temp = codeInterpreter.CodeExecutor.success ? "success" : "failure";
-            MonoBehaviour.print(temp);
+            MonoBehaviour.print(codeInterpreter.CodeExecutor.success ? "success" : "failure");
 
             
             if (codeInterpreter.CodeExecutor.success)
@@ -2095,7 +2092,7 @@ namespace Utilities{
         /// final value.
         /// </summary>
         public void PerformNotificationHighlightFix() { 
-            isFromNotificationHighlight = !isPlayButtonActive? true : false;
+            isFromNotificationHighlight = !isPlayButtonActive;
 
             if (isPlayButtonActive && !isPauseButtonActive && !isStopButtonActive)
             {
