@@ -105,7 +105,7 @@ public class GoToLineErrorLineManager: MonoBehaviour
     private void CheckForAlerts() {
         // "0" and a lone "-" are caught here before parsing; Int32.Parse would throw on "-".
         if (goToLineInputField.text == "0" || goToLineInputField.text == "-") {
-            errorLineInputField.text = $"WARNING: Line {(goToLineInputField.text == "" ? "0" : goToLineInputField.text)} does not exist!";
+            errorLineInputField.text = $"WARNING: Line {goToLineInputField.text} does not exist!";
             UpdateDialogType(WARNING_TYPE);
         }
         else {
